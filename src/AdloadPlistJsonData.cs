@@ -100,7 +100,7 @@ public class AdloadPlistJsonData : MonoBehaviour
                     }
                 }
             }
-            else
+            else if (waitForInternet)
             {
                 waitForInternet = false;
                 adstate = "LOCAL";

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ControllerScript
+{
+    public static bool hasUserRatedApp()
+    {
+        return PlayerPrefs.GetInt("UserRatedApp", 0) == 1;
+    }
+}

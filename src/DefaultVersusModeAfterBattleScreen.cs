@@ -241,7 +241,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
                     GameConstants.setUnlockedRankLevel(GameConstants.getUnlockedRankLevel() + 1);
                 }
                
-                instruction.text = "Level - " + GameConstants.MapLevelNo + " cleared";
+                instruction.text = "Level - " + GameConstants.RankMapLevelNo + " cleared";
                 mainMenuButton.SetActive(false);
                 WatchWonDialogue.SetActive(true);
                 StartCoroutine("StarShow", 0);
@@ -254,7 +254,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
                     AdConstants.currentState = AdConstants.States.OnGameOver;
                     GameObject.FindGameObjectWithTag("UI").GetComponent<AdController>().ChangeState();
                 }
-                instruction.text = "Level-" + GameConstants.MapLevelNo + " failed";
+                instruction.text = "Level-" + GameConstants.RankMapLevelNo + " failed";
                 Debug.Log("level is failedddddddddddddd.....");
                 mainMenuButton.SetActive(true);
                 GenericSingletonClass<AnalyticsManager>.Instance.characterDeath(GameConstants.RankMapLevelNo, GameConstants.getCurrentPlayer() - 26);

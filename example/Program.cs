@@ -97,6 +97,11 @@ public static class Program
             Console.WriteLine("stars: " + new[] { after.star1, after.star2, after.star3 }.Count(s => s.activeSelf));
             GameObject[] shown = { after.nextBattleButton, after.repeatBattleButton, after.mainMenuButton, after.replayButton, after.CollectButton, after.WatchWonDialogue, after.MainButtons, after.SliderBar.gameObject };
             Console.WriteLine("shown: " + string.Join(", ", shown.Where(o => o.activeSelf).Select(o => o.name)));
+            if (UFE.gameMode == GameMode.KnockoutMode)
+            {
+                KnockoutSummaryManager summary = UnityEngine.Object.FindObjectOfType<KnockoutSummaryManager>();
+                Console.WriteLine("knockout match: " + UFEGameConstants.getKnockoutMatchNumber() + ", summary: " + (summary ? summary.description.text : "none"));
+            }
         }
         Console.WriteLine("coins: " + GameConstants.getCoins());
         Console.WriteLine("main menu: " + (UFE.mainMenuShown ? "shown" : "not shown") + ", rating dialog: " + (GameObject.FindGameObjectWithTag("RatingDialog") ? "shown" : "not shown"));

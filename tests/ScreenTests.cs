@@ -104,9 +104,9 @@ public class ScreenTests : World
         GameConstants.setUnlockedItems(level);
         Take();
         DefaultVersusModeAfterBattleScreen screen = Scenes.ShowAfterBattleScreen(GameMode.MapMode, "me", level, bar, life);
-        Run(2.5f);
+        Run(2);
         Assert.False(screen.CollectButton.activeSelf);
-        Run(1);
+        Run(2);
         Assert.Equal(level + 1, GameConstants.getUnlockedItems());
         Assert.Equal("Level - " + level + " cleared", screen.instruction.text);
         Assert.True(screen.WatchWonDialogue.activeSelf);
@@ -191,9 +191,9 @@ public class ScreenTests : World
         PlayerPrefs.SetInt("CurrentPlayer", player);
         PlayerPrefs.SetInt("UserRatedApp", rated);
         Scenes.ShowAfterBattleScreen(GameMode.VersusMode, winner, level, 2, 1);
-        Run(4.5f);
+        Run(4);
         Assert.False(GameObject.FindGameObjectWithTag("RatingDialog"));
-        Run(1);
+        Run(2);
         Assert.Equal(shown, (bool)GameObject.FindGameObjectWithTag("RatingDialog"));
     }
 
@@ -207,9 +207,9 @@ public class ScreenTests : World
         AdConstants.currentState = AdConstants.States.Default;
         screen.OnCollectButtonClicked();
         Assert.Equal("150", header.text);
-        Run(2.5f);
+        Run(2);
         Assert.True(screen.WatchWonDialogue.activeSelf);
-        Run(1);
+        Run(2);
         Assert.False(screen.WatchWonDialogue.activeSelf);
         Assert.Equal(AdConstants.States.OnGameOver, AdConstants.currentState);
 

@@ -37,13 +37,16 @@ public abstract class World : IDisposable
     }
 
     /// <summary>
-    /// A new world, run at timeScale through the loader with the bundled config to scene 1; returns its AdController.
+    /// A new world, run at timeScale through the loader with the bundled config to scene 1; returns its AdController once its first ads are loaded.
     /// </summary>
-    protected AdController Load(float timeScale = 20)
+    protected AdController Load(float timeScale = 10)
     {
         Engine.Reset();
         Time.timeScale = timeScale;
         Scenes.Load(null);
+        // The listeners' first requests load on the frame after their Start.
+        Engine.Step();
+        Engine.Step();
         return GameObject.FindGameObjectWithTag("UI").GetComponent<AdController>();
     }
 

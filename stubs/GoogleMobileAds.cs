@@ -63,10 +63,7 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; internal set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     /// <summary>
     /// The loading and events that the SDK's ad formats share.
@@ -96,7 +93,7 @@ namespace GoogleMobileAds.Api
                 }
                 else
                 {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
                 }
             });
         }

@@ -136,6 +136,10 @@ public class AdmobAdListener : MonoBehaviour
     }
     private void RequestStaticAd()
     {
+        if (interstitialStatic != null)
+        {
+            interstitialStatic.Destroy();
+        }
         interstitialStatic = new InterstitialAd(AdConstants.admobStatic);
         // Closing the ad calls Interstitial_OnAdLoaded, which is empty.
         interstitialStatic.OnAdClosed += Interstitial_OnAdLoaded;
@@ -151,13 +155,17 @@ public class AdmobAdListener : MonoBehaviour
             GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-STATIC");
             AdConstants.showAd = false;
         }
-        // Runs whether or not an ad was shown, so every call replaces the interstitial with a
-        // fresh request.
+        // Runs whether or not an ad was shown, so every call destroys the interstitial and
+        // replaces it with a fresh request.
         RequestStaticAd();
     }
 
     private void RequestVideoAd()
     {
+        if (interstitialVideo != null)
+        {
+            interstitialVideo.Destroy();
+        }
         interstitialVideo = new InterstitialAd(AdConstants.admobVideo);
         interstitialVideo.OnAdClosed += Interstitial_OnAdLoaded;
         interstitialVideo.OnAdFailedToLoad += Interstitial_OnAdFailedToLoad;

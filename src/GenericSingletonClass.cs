@@ -31,7 +31,8 @@ public class GenericSingletonClass<T> : MonoBehaviour where T : Component
     {
         DontDestroyOnLoad(this.gameObject);
 
-        if (instance == null)
+        // The getter may already have found this object before its Awake ran.
+        if (instance == null || instance == this)
         {
             instance = this as T;
         }

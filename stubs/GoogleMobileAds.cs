@@ -151,6 +151,8 @@ namespace GoogleMobileAds.Api
                 Close();
             }
         }
+
+        public void Destroy() { Console.WriteLine("AdMob: destroy interstitial " + adUnitId); }
     }
 
     public class RewardBasedVideoAd : AdFormat

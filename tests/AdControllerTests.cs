@@ -43,6 +43,7 @@ public class AdControllerTests : World
         Assert.Contains("type=AM-STATIC", printed);
         Assert.DoesNotContain("ad Case 2", printed);
         Assert.Contains("AdMob: load interstitial admob-static-placeholder", printed);
+        Assert.Contains("AdMob: destroy interstitial admob-static-placeholder", printed);
 
         // The static ad is requested again but not loaded yet, and the video is first requested now: Unity's shows.
         State(ads, AdConstants.States.OnPause);
@@ -54,7 +55,9 @@ public class AdControllerTests : World
         Engine.Step();
         AdConstants.onMainMenuValues = "2+21";
         State(ads, AdConstants.States.OnMainMenu);
-        Assert.Contains("type=AM-VIDEO", Take());
+        printed = Take();
+        Assert.Contains("type=AM-VIDEO", printed);
+        Assert.Contains("AdMob: destroy interstitial admob-video-placeholder", printed);
         AdConstants.unityVideoID = string.Empty;
         AdConstants.onMainMenuValues = "7+3+21";
         State(ads, AdConstants.States.OnMainMenu);
@@ -218,5 +221,21 @@ public class AdControllerTests : World
         AnalyticsManager found = existing.AddComponent<AnalyticsManager>();
         existing.SetActive(true);
         Assert.Same(found, GenericSingletonClass<AnalyticsManager>.Instance);
+
+        // Another script's Awake on the same object reads Instance before the singleton's own Awake.
+        Engine.Reset();
+        GameObject early = new GameObject();
+        early.SetActive(false);
+        early.AddComponent<ReadsTheSingletonInAwake>();
+        AnalyticsManager awoken = early.AddComponent<AnalyticsManager>();
+        early.SetActive(true);
+        Engine.Step();
+        Assert.True(awoken);
+        Assert.Same(awoken, GenericSingletonClass<AnalyticsManager>.Instance);
+    }
+
+    class ReadsTheSingletonInAwake : MonoBehaviour
+    {
+        void Awake() { Assert.NotNull(GenericSingletonClass<AnalyticsManager>.Instance); }
     }
 }

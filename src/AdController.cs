@@ -372,7 +372,7 @@ public class AdController : MonoBehaviour
         Debug.Log("ad Case " + (int)value);
         switch (value)
         {
-            case 0: GenericSingletonClass<AnalyticsManager>.Instance.adsServed("CASE-OFF"); break;
+            case 0: AnalyticsManager.Instance.adsServed("CASE-OFF"); break;
             case 1: admobAds.ShowStaticAd(); break;
             case 2: admobAds.ShowVideoAd(); break;
             case 3: unityAds.ShowVideoAd(); break;
@@ -388,7 +388,7 @@ public class AdController : MonoBehaviour
                     NoRewardedAdAvailable();
                 }
                 break;
-            case 21: GenericSingletonClass<AnalyticsManager>.Instance.adsServed("NO-ADS-" + AdloadPlistJsonData.isInternetConnected); break;
+            case 21: AnalyticsManager.Instance.adsServed("NO-ADS-" + AdloadPlistJsonData.isInternetConnected); break;
             case 50: break;
         }
     }
@@ -408,7 +408,7 @@ public class AdController : MonoBehaviour
     }
     public void NoRewardedAdAvailable()
     {
-        GenericSingletonClass<AnalyticsManager>.Instance.adsServed("NO-REWARDED");
+        AnalyticsManager.Instance.adsServed("NO-REWARDED");
         if (noRewardedVideoMethod != null)
         {
             noRewardedVideoMethod();

@@ -164,7 +164,7 @@ public class AdloadPlistJsonData : MonoBehaviour
     private void PreGameDialogs()
     {
         Instantiate(Resources.Load("AdController"));
-        GenericSingletonClass<AnalyticsManager>.Instance.AdsLoadStatus("" + adstate);
+        AnalyticsManager.Instance.AdsLoadStatus("" + adstate);
         loadingCanvas.SetActive(false);
         UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
     }

@@ -83,7 +83,7 @@ public class AdmobAdListener : MonoBehaviour
         if (bannerView != null)
         {
             bannerView.Show();
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-BANNER");
+            AnalyticsManager.Instance.adsServed("AM-BANNER");
         }
         else
         {
@@ -112,7 +112,7 @@ public class AdmobAdListener : MonoBehaviour
         if (customBannerView != null)
         {
             customBannerView.Show();
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-BANNER-C");
+            AnalyticsManager.Instance.adsServed("AM-BANNER-C");
         }
         else
         {
@@ -152,7 +152,7 @@ public class AdmobAdListener : MonoBehaviour
         if ((interstitialStatic != null) && interstitialStatic.IsLoaded())
         {
             interstitialStatic.Show();
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-STATIC");
+            AnalyticsManager.Instance.adsServed("AM-STATIC");
             AdConstants.showAd = false;
         }
         // Runs whether or not an ad was shown, so every call destroys the interstitial and
@@ -178,7 +178,7 @@ public class AdmobAdListener : MonoBehaviour
         if ((interstitialVideo != null) && interstitialVideo.IsLoaded())
         {
             interstitialVideo.Show();
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-VIDEO");
+            AnalyticsManager.Instance.adsServed("AM-VIDEO");
             AdConstants.showAd = false;
         }
         RequestVideoAd();
@@ -208,7 +208,7 @@ public class AdmobAdListener : MonoBehaviour
             AdConstants.showAd = false;
             // showAd is cleared before Show, so the rest of the chain stops.
             rewardBasedVideo.Show();
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("AM-REWARDED");
+            AnalyticsManager.Instance.adsServed("AM-REWARDED");
         }
         else
         {

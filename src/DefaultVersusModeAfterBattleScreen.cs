@@ -182,10 +182,10 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
             // Levels above 20 are reported under a separate analytics state.
             if(LevelsMenuListener.Share.CurrentbuttonClicked>20)
             {
-                GenericSingletonClass<AnalyticsManager>.Instance.LevelStatus(AnalyticsManager.levelState.HIGH_LEVEL_ENDED, LevelsMenuListener.Share.CurrentbuttonClicked);
+                AnalyticsManager.Instance.LevelStatus(AnalyticsManager.levelState.HIGH_LEVEL_ENDED, LevelsMenuListener.Share.CurrentbuttonClicked);
             } else
             {
-                GenericSingletonClass<AnalyticsManager>.Instance.LevelStatus(AnalyticsManager.levelState.LEVEL_ENDED, LevelsMenuListener.Share.CurrentbuttonClicked);
+                AnalyticsManager.Instance.LevelStatus(AnalyticsManager.levelState.LEVEL_ENDED, LevelsMenuListener.Share.CurrentbuttonClicked);
             }
 
             if (UFEBridgeScript.instance.Category == "me")
@@ -224,7 +224,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
                 Debug.Log("level is failedddddddddddddd.....");
                 GameConstants.LostMatchTutorial++;
                 mainMenuButton.SetActive(true);
-                GenericSingletonClass<AnalyticsManager>.Instance.characterDeath(GameConstants.MapLevelNo, GameConstants.getCurrentPlayer()-26);
+                AnalyticsManager.Instance.characterDeath(GameConstants.MapLevelNo, GameConstants.getCurrentPlayer()-26);
 
                 coinLabel.text = "0";
             }
@@ -257,7 +257,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
                 instruction.text = "Level-" + GameConstants.RankMapLevelNo + " failed";
                 Debug.Log("level is failedddddddddddddd.....");
                 mainMenuButton.SetActive(true);
-                GenericSingletonClass<AnalyticsManager>.Instance.characterDeath(GameConstants.RankMapLevelNo, GameConstants.getCurrentPlayer() - 26);
+                AnalyticsManager.Instance.characterDeath(GameConstants.RankMapLevelNo, GameConstants.getCurrentPlayer() - 26);
 
                 coinLabel.text = "0";
             }
@@ -498,7 +498,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
     /// </summary>
     public void WatchVideoAdsClicked()
     {
-        GenericSingletonClass<AnalyticsManager>.Instance.rewarded_watch(AnalyticsManager.rewardedstate.FREE_COINS);
+        AnalyticsManager.Instance.rewarded_watch(AnalyticsManager.rewardedstate.FREE_COINS);
         Debug.Log("Watch Video Ad");
 
        
@@ -548,7 +548,7 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
 
     public void RateUsButtonClicked()
     {
-        GenericSingletonClass<AnalyticsManager>.Instance.rateus();
+        AnalyticsManager.Instance.rateus();
         // Opens the Google Play store page for AdConstants.packageName.
         Application.OpenURL("https://play.google.com/store/apps/details?id=" + AdConstants.packageName);
     }

@@ -19,7 +19,7 @@ public class UnityAdListener : MonoBehaviour
         if (Advertisement.IsReady(AdConstants.unityVideoID))
         {
             Advertisement.Show(AdConstants.unityVideoID);
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("UNITY-VIDEO");
+            AnalyticsManager.Instance.adsServed("UNITY-VIDEO");
             AdConstants.showAd = false;
         }
     }
@@ -32,7 +32,7 @@ public class UnityAdListener : MonoBehaviour
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;
             Advertisement.Show(AdConstants.unityRewardedVideoID, options);
-            GenericSingletonClass<AnalyticsManager>.Instance.adsServed("UNITY-REWARDED");
+            AnalyticsManager.Instance.adsServed("UNITY-REWARDED");
         }
     }
 

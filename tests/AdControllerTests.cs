@@ -204,9 +204,9 @@ public class AdControllerTests : World
     [Fact]
     public void SingletonIsFoundOrMadeKeptAcrossScenesAndNotDuplicated()
     {
-        AnalyticsManager made = GenericSingletonClass<AnalyticsManager>.Instance;
+        AnalyticsManager made = AnalyticsManager.Instance;
         Assert.Equal("AnalyticsManager", made.gameObject.name);
-        Assert.Same(made, GenericSingletonClass<AnalyticsManager>.Instance);
+        Assert.Same(made, AnalyticsManager.Instance);
 
         GameObject second = new GameObject();
         second.AddComponent<AnalyticsManager>();
@@ -220,7 +220,7 @@ public class AdControllerTests : World
         existing.SetActive(false);
         AnalyticsManager found = existing.AddComponent<AnalyticsManager>();
         existing.SetActive(true);
-        Assert.Same(found, GenericSingletonClass<AnalyticsManager>.Instance);
+        Assert.Same(found, AnalyticsManager.Instance);
 
         // Another script's Awake on the same object reads Instance before the singleton's own Awake.
         Engine.Reset();
@@ -231,11 +231,11 @@ public class AdControllerTests : World
         early.SetActive(true);
         Engine.Step();
         Assert.True(awoken);
-        Assert.Same(awoken, GenericSingletonClass<AnalyticsManager>.Instance);
+        Assert.Same(awoken, AnalyticsManager.Instance);
     }
 
     class ReadsTheSingletonInAwake : MonoBehaviour
     {
-        void Awake() { Assert.NotNull(GenericSingletonClass<AnalyticsManager>.Instance); }
+        void Awake() { Assert.NotNull(AnalyticsManager.Instance); }
     }
 }

@@ -11,7 +11,7 @@ using UnityEngine.Monetization;
 /// </summary>
 public class AdConstants
 {
-    public static AdConstants.States currentState;
+    public static States currentState;
 
     /// <summary>
     /// Set from config, and reset to 0 whenever a game over or half-summary state is handled.
@@ -350,10 +350,7 @@ public class AdController : MonoBehaviour
     /// </summary>
     public void DecideandCallAd(string value)
     {
-        string[] splittedStrings = value.Split(new char[]
-        {
-                        '+'
-        });
+        string[] splittedStrings = value.Split('+');
         for (int i = 0; i < splittedStrings.Length; i++)
         {
             if (AdConstants.showAd)
@@ -369,7 +366,7 @@ public class AdController : MonoBehaviour
     /// </summary>
     public void ShowAd(int value)
     {
-        Debug.Log("ad Case " + (int)value);
+        Debug.Log("ad Case " + value);
         switch (value)
         {
             case 0: AnalyticsManager.Instance.adsServed("CASE-OFF"); break;

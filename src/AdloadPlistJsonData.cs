@@ -136,7 +136,6 @@ public class AdloadPlistJsonData : MonoBehaviour
 
     private void loadfromJson(string json)
     {
-        this.adsObject = new Ads();
         // The fields Ads initialises become defaults for keys missing from the JSON.
         this.adsObject = JsonUtility.FromJson<Ads>(json);
         this.KeysAssignment();
@@ -164,7 +163,7 @@ public class AdloadPlistJsonData : MonoBehaviour
     private void PreGameDialogs()
     {
         Instantiate(Resources.Load("AdController"));
-        AnalyticsManager.Instance.AdsLoadStatus("" + adstate);
+        AnalyticsManager.Instance.AdsLoadStatus(adstate);
         loadingCanvas.SetActive(false);
         UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
     }
@@ -182,7 +181,7 @@ public class AdloadPlistJsonData : MonoBehaviour
         AdConstants.shouldBannerShowInMatch = int.Parse(adsObject.shouldbanneradshowinmatch);
         int value;
         // Values that are non-numeric or below 1 become 0, which turns ads off for that state.
-        if (int.TryParse(adsObject.mainmenucount, out value) && int.Parse(adsObject.mainmenucount) >= 1)
+        if (int.TryParse(adsObject.mainmenucount, out value) && value >= 1)
         {
             AdConstants.mainmenucount = value;
         }
@@ -191,7 +190,7 @@ public class AdloadPlistJsonData : MonoBehaviour
             AdConstants.mainmenucount = 0;
         }
 
-        if (int.TryParse(adsObject.gameovercount, out value) && int.Parse(adsObject.gameovercount) >= 1)
+        if (int.TryParse(adsObject.gameovercount, out value) && value >= 1)
         {
             AdConstants.gameovercount = value;
         }
@@ -200,7 +199,7 @@ public class AdloadPlistJsonData : MonoBehaviour
             AdConstants.gameovercount = 0;
         }
 
-        if (int.TryParse(adsObject.pausemenucount, out value) && int.Parse(adsObject.pausemenucount) >= 1)
+        if (int.TryParse(adsObject.pausemenucount, out value) && value >= 1)
         {
             AdConstants.pausemenucount = value;
         }
@@ -209,7 +208,7 @@ public class AdloadPlistJsonData : MonoBehaviour
             AdConstants.pausemenucount = 0;
         }
 
-        if (int.TryParse(adsObject.onbecomeactivecount, out value) && int.Parse(adsObject.onbecomeactivecount) >= 1)
+        if (int.TryParse(adsObject.onbecomeactivecount, out value) && value >= 1)
         {
             AdConstants.onbecomeactivecount = value;
         }
@@ -218,7 +217,7 @@ public class AdloadPlistJsonData : MonoBehaviour
             AdConstants.onbecomeactivecount = 0;
         }
 
-        if (int.TryParse(adsObject.onplayingcount, out value) && int.Parse(adsObject.onplayingcount) >= 1)
+        if (int.TryParse(adsObject.onplayingcount, out value) && value >= 1)
         {
             AdConstants.onplayingcount = value;
         }
@@ -237,7 +236,7 @@ public class AdloadPlistJsonData : MonoBehaviour
         AdConstants.onPlayingValues = adsObject.onPlaying;
         AdConstants.onRewardedValues = adsObject.onRewarded;
         // Only the first character is read. Example: "12" gives 1. An empty string throws.
-        AdConstants.moreGamesPreferenceItem = int.Parse(adsObject.onMoreGames.ToCharArray()[0].ToString());
+        AdConstants.moreGamesPreferenceItem = int.Parse(adsObject.onMoreGames[0].ToString());
 
     }
     private void AssignAdsKeys()

@@ -34,10 +34,10 @@ public class AdmobAdListener : MonoBehaviour
     {
         DontDestroyOnLoad(this);
 
-        GoogleMobileAds.Api.MobileAds.SetiOSAppPauseOnBackground(true);
+        MobileAds.SetiOSAppPauseOnBackground(true);
         // Must run after the loader has set admobAppID, which holds because AdController is
         // created only after config assignment.
-        GoogleMobileAds.Api.MobileAds.Initialize(AdConstants.admobAppID);
+        MobileAds.Initialize(AdConstants.admobAppID);
 
         // Get singleton reward based video ad reference.
         this.rewardBasedVideo = RewardBasedVideoAd.Instance;
@@ -184,7 +184,7 @@ public class AdmobAdListener : MonoBehaviour
         RequestVideoAd();
     }
 
-    private void Interstitial_OnAdLoaded(object sender, System.EventArgs e)
+    private void Interstitial_OnAdLoaded(object sender, EventArgs e)
     {
 
     }

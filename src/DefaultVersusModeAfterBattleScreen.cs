@@ -76,8 +76,6 @@ public class DefaultVersusModeAfterBattleScreen : VersusModeAfterBattleScreen {
 
     public IEnumerator INITSliders()
     {
-        GameObject UI = GameObject.FindGameObjectWithTag("UI");
-
         yield return new WaitForSeconds(0.00f);
         // The 1.01 bound lets 0.01 float steps pass 1 despite rounding drift. The slider clamps to
         // its maximum, so the last step still reads as full. That is about 101 steps, each waiting

@@ -40,7 +40,7 @@ public class AdloadPlistJsonData : MonoBehaviour
     /// <summary>
     /// Time limit in seconds for the online config. After this, the bundled JSON is used.
     /// </summary>
-    private int timeToWieghtForLoading = 5;
+    private int timeToWaitForLoading = 5;
 
     private void Awake()
     {
@@ -108,7 +108,7 @@ public class AdloadPlistJsonData : MonoBehaviour
             }
         }));
         // If the download hasn't finished by the time limit, fall back to the bundled file.
-        yield return new WaitForSeconds(timeToWieghtForLoading);
+        yield return new WaitForSeconds(timeToWaitForLoading);
         if (waitForInternet)
         {
             waitForInternet = false;
